@@ -16,11 +16,6 @@ namespace RemitoGenerico.Tests
             frm.Show();
         }
 
-        private string[] Valores(params string[] campos)
-        {
-            return campos.Select(c => frm.Reporte.LocalReport.GetParameters()[c].Values.Single()).ToArray();
-        }
-
         private void EnBlanco()
         {
             Assert.Equal(Enumerable.Repeat("", 10), frm.Reporte.LocalReport.GetParameters().Select(p => p.Values.Single()));
@@ -34,7 +29,7 @@ namespace RemitoGenerico.Tests
             frm.GrillaDomicilios.CurrentCell = frm.GrillaDomicilios.Rows[1].Cells[0];
             frm.Campos["NumeroDeGuia"].Text = "G-55";
             frm.BtnGenerar.PerformClick();
-            Assert.Equal(new[] { "C-2", "Beta", "Calle 2", "30-4", "G-55" }, Valores("INTERNO", "SEÑORES", "Domicilio", "CUIT", "NumeroDeGuia"));
+            Assert.Equal(new[] { "C-2", "Beta", "Calle 2", "30-4", "G-55" }, new[] { "INTERNO", "SEÑORES", "Domicilio", "CUIT", "NumeroDeGuia" }.Select(p => frm.Reporte.LocalReport.GetParameters()[p].Values.Single()));
 
             frm.BtnLimpiar.PerformClick();
             EnBlanco();
@@ -44,15 +39,15 @@ namespace RemitoGenerico.Tests
         [Fact]
         public void BuscarLlenaLosDatosDelImportadorOAvisaQueNoEsta()
         {
-            frm.TxtImportador.Text = "1";
-            frm.BtnBuscar.PerformClick();
-            Assert.Equal(new[] { "Gamma SA", "Calle 7", "30-7", "Monotributo" }, new[] { "SEÑORES", "Domicilio", "CUIT", "IVA" }.Select(p => frm.Campos[p].Text));
-
             frm.BtnLimpiar.PerformClick();
             frm.TxtImportador.Text = "99";
             frm.BtnBuscar.PerformClick();
             Assert.All(frm.Campos.Values, t => Assert.Equal("", t.Text));
             Assert.Contains("99", frm.Estado.Text);
+
+            frm.TxtImportador.Text = "1";
+            frm.BtnBuscar.PerformClick();
+            Assert.Equal(new[] { "Gamma SA", "Calle 7", "30-7", "Monotributo" }, new[] { "SEÑORES", "Domicilio", "CUIT", "IVA" }.Select(p => frm.Campos[p].Text));
         }
     }
 }

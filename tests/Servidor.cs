@@ -33,7 +33,7 @@ namespace RemitoGenerico.Tests
             for (int i = 0; ; i++)
                 try { new TcpClient("127.0.0.1", puerto).Close(); break; }
                 catch (SocketException) { if (i > 100) throw; Thread.Sleep(100); }
-            Seguimiento = "Data Source=127.0.0.1," + puerto + ";Initial Catalog=Seguimiento;User ID=sa;Password=x";
+            Seguimiento = "Data Source=127.0.0.1," + puerto + ";Initial Catalog=Seguimiento;User ID=sa";
             Contable = Seguimiento.Replace("Seguimiento", "Contable");
             Apuntar(Seguimiento, Contable);
         }

@@ -63,9 +63,9 @@ void Responder(BinaryWriter o, Sesion s, byte tipo, byte[] m)
             var nuevo = !File.Exists(nombre + ".db");
             s.Db = new SqliteConnection("Data Source=" + nombre + ".db");
             s.Db.Open();
-            foreach (var sql in Regex.Split(File.ReadAllText(nombre + ".sql"), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+            foreach (var sql in Regex.Split(File.ReadAllText(nombre + ".sql"), @"(?im)^\s*GO\s*$"))
             {
-                var p = Regex.Match(sql, @"CREATE\s+PROCEDURE\s+(\w+).*?\bAS\b(.*)", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                var p = Regex.Match(sql, @"(?is)CREATE\s+PROCEDURE\s+(\w+).*?\bAS\b(.*)");
                 if (p.Success) s.Procedimientos[p.Groups[1].Value] = p.Groups[2].Value;
                 else if (nuevo && sql.Trim() != "") Ejecutar(new BinaryWriter(Stream.Null), s.Db, sql, [], false);
             }
@@ -133,7 +133,7 @@ static void Done(BinaryWriter o, byte token, ushort estado, long filas, ushort c
 static void Ejecutar(BinaryWriter o, SqliteConnection db, string sql, IEnumerable<SqliteParameter> parametros, bool rpc)
 {
     using var c = db.CreateCommand();
-    c.CommandText = Regex.Replace(sql, @"INT\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)", "INTEGER", RegexOptions.IgnoreCase);
+    c.CommandText = Regex.Replace(sql, @"(?i)INT\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)", "INTEGER");
     c.Parameters.AddRange(parametros);
     using var rd = c.ExecuteReader();
     do
