@@ -57,9 +57,9 @@ namespace RemitoGenerico
             Agregar("Nombre", TxtNombreEmpresa);
             Agregar("CUIT", TxtCuitEmpresa);
             int id = 0;
-            Boton("Alta", delegate { transportistas.altaTransportista(TxtNombreEmpresa.Text, TxtCuitEmpresa.Text); });
-            Boton("Modificar", delegate { if (IdEmpresa(out id)) transportistas.modificarTransportista(id, TxtNombreEmpresa.Text, TxtCuitEmpresa.Text); });
-            Boton("Baja", delegate { if (IdEmpresa(out id)) transportistas.bajaTransportista(id); });
+            Boton("Alta", delegate { Guardado(transportistas.altaTransportista(TxtNombreEmpresa.Text, TxtCuitEmpresa.Text)); });
+            Boton("Modificar", delegate { if (IdEmpresa(out id)) Guardado(transportistas.modificarTransportista(id, TxtNombreEmpresa.Text, TxtCuitEmpresa.Text)); });
+            Boton("Baja", delegate { if (IdEmpresa(out id)) Guardado(transportistas.bajaTransportista(id)); });
         }
 
         private void Agregar(string titulo, Control control)
@@ -123,6 +123,11 @@ namespace RemitoGenerico
             bool entero = int.TryParse(TxtIdEmpresa.Text, out id);
             if (!entero) MessageBox.Show("El ID del transportista debe ser un número entero.");
             return entero;
+        }
+
+        private void Guardado(bool guardado)
+        {
+            Estado.Text = guardado ? "Transportista guardado." : "No se pudo guardar el transportista.";
         }
     }
 }

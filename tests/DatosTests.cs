@@ -47,12 +47,15 @@ namespace RemitoGenerico.Tests
         public void AltaModificacionYBajaDeTransportistas()
         {
             ABMtransportistas abm = new ABMtransportistas();
-            abm.altaTransportista("Expreso Sur", "30-5");
-            abm.altaTransportista("Via Norte", "30-6");
-            abm.modificarTransportista(1, "Expreso Austral", "30-9");
+            Assert.True(abm.altaTransportista("Expreso Sur", "30-5") && abm.altaTransportista("Via Norte", "30-6"));
+            Assert.True(abm.modificarTransportista(1, "Expreso Austral", "30-9"));
             Assert.Equal(new[] { "1|Expreso Austral|30-9", "2|Via Norte|30-6" }, Empresas());
-            abm.bajaTransportista(2);
+            Assert.True(abm.bajaTransportista(2));
             Assert.Equal(new[] { "1|Expreso Austral|30-9" }, Empresas());
+
+            Servidor.Apuntar(servidor.Contable, servidor.Contable);
+            Assert.False(abm.altaTransportista("Expreso Sur", "30-5") | abm.modificarTransportista(1, "", "") | abm.bajaTransportista(1));
+            Servidor.Apuntar(servidor.Seguimiento, servidor.Contable);
         }
 
         private string[] Empresas()

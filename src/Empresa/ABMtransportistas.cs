@@ -6,11 +6,11 @@ namespace RemitoGenerico.Empresa
 {
     /// <summary>
     /// Writes transport companies through stored procedures on the tracking database. Every method
-    /// logs failures and returns without rethrowing, so callers cannot tell success from failure.
+    /// logs failures and returns false without rethrowing, and true once the procedure has run.
     /// </summary>
     class ABMtransportistas
     {
-        public void altaTransportista(string nombre, string cuit)
+        public bool altaTransportista(string nombre, string cuit)
         {
             try
             {
@@ -28,16 +28,18 @@ namespace RemitoGenerico.Empresa
                         q.Parameters.Add(new SqlParameter("nombre", nombre));
                         q.Parameters.Add(new SqlParameter("cuit", cuit));
                         q.ExecuteNonQuery();
+                        return true;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Logger.Error("No se puede dar de alta la empresa." + ex.ToString());
+                return false;
             }
         }
 
-        public void modificarTransportista(int ID, string nombre, string cuit)
+        public bool modificarTransportista(int ID, string nombre, string cuit)
         {
             try
             {
@@ -56,16 +58,18 @@ namespace RemitoGenerico.Empresa
                         q.Parameters.Add(new SqlParameter("nombre", nombre));
                         q.Parameters.Add(new SqlParameter("cuit", cuit));
                         q.ExecuteNonQuery();
+                        return true;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Logger.Error("No se puede modificar la empresa." + ex.ToString());
+                return false;
             }
         }
 
-        public void bajaTransportista(int ID)
+        public bool bajaTransportista(int ID)
         {
             try
             {
@@ -82,6 +86,7 @@ namespace RemitoGenerico.Empresa
                         // the name cannot be shared between the two calls.
                         q.Parameters.Add(new SqlParameter("IDempresa", ID));
                         q.ExecuteNonQuery();
+                        return true;
 
                     }
                 }
@@ -89,6 +94,7 @@ namespace RemitoGenerico.Empresa
             catch (Exception ex)
             {
                 Logger.Error("No se puede dar de baja la empresa." + ex.ToString());
+                return false;
             }
         }
     }
