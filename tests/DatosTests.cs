@@ -38,8 +38,8 @@ namespace RemitoGenerico.Tests
             servidor.Ejecutar(servidor.Contable, "INSERT INTO Importadores (CUIT, Nombre, Direccion, Tipo, Ciudad) VALUES ('30-7', 'Gamma SA', 'Calle 7', 'Monotributo', 'Rosario'), (NULL, 'Delta', NULL, NULL, NULL)");
 
             Clientes gamma = ClientesDA.selectByGeneradorid("1"), delta = ClientesDA.selectByGeneradorid("2");
-            Assert.Equal(new[] { "30-7", "Gamma SA", "Calle 7", "Monotributo", "Rosario" }, new[] { gamma.Cuit, gamma.Nombre, gamma.Domicilio, gamma.Iva, gamma.Cuidad });
-            Assert.Equal(new[] { "", "Delta", "", "", "" }, new[] { delta.Cuit, delta.Nombre, delta.Domicilio, delta.Iva, delta.Cuidad });
+            Assert.Equal(new[] { "30-7", "Gamma SA", "Calle 7", "Monotributo", "Rosario" }, new[] { gamma.Cuit, gamma.Nombre, gamma.Domicilio, gamma.Iva, gamma.Ciudad });
+            Assert.Equal(new[] { "", "Delta", "", "", "" }, new[] { delta.Cuit, delta.Nombre, delta.Domicilio, delta.Iva, delta.Ciudad });
             Assert.Null(ClientesDA.selectByGeneradorid("99"));
         }
 

@@ -15,13 +15,13 @@ namespace RemitoGenerico.Generica
         private string _nombre = "";
         private string _domicilio = "";
         private string _iva = "";
-        private string _cuidad = "";
+        private string _ciudad = "";
 
         public string Cuit { get { return _Cuit; } set { _Cuit = value; } }
         public string Nombre { get { return _nombre; } set { _nombre = value; } }
         public string Domicilio { get { return _domicilio; } set { _domicilio = value; } }
         public string Iva { get { return _iva; } set { _iva = value; } }
-        public string Cuidad { get { return _cuidad; } set { _cuidad = value; } }
+        public string Ciudad { get { return _ciudad; } set { _ciudad = value; } }
 
     }
 
@@ -78,7 +78,7 @@ namespace RemitoGenerico.Generica
                         }
                         if (!Convert.IsDBNull(reader["Ciudad"]))
                         {
-                            c.Cuidad = reader["Ciudad"].ToString();
+                            c.Ciudad = reader["Ciudad"].ToString();
                         }
 
                         return c;
