@@ -35,8 +35,8 @@ namespace RemitoGenerico
         {
             ReportParameter Param = new ReportParameter();
             Param.Name = NombreParametro;
-            // Adds an empty string as the value, so the parameter is set to blank text rather than
-            // left unset.
+            // Limpiar passes an empty string, so the parameter is set to blank text rather than left
+            // unset.
             Param.Values.Add(Valor);
             ReportParameter[] Parametros = { Param };
             RV.LocalReport.SetParameters(Parametros);

@@ -18,8 +18,6 @@ namespace RemitoGenerico.Carpeta
         ///</summary>
         public static GrillaCarpeta SelectAll()
         {
-            SqlDataReader s = null;
-
             try
             {
                 // The connection and command are disposed when the block exits, on exception and
@@ -54,13 +52,6 @@ namespace RemitoGenerico.Carpeta
                 // returned as null, never thrown. Callers must check for null.
                 Logger.Error("No se pueden leer los internos." + ex.ToString());
                 return null;
-            }
-            finally
-            {
-                if (s != null)
-                {
-                    s.Close();
-                }
             }
         }
         #endregion

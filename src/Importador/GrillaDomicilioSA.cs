@@ -13,8 +13,6 @@ namespace RemitoGenerico.Importador
     {
         public static GrillaDomicilio selectAll()
         {
-            SqlDataReader reader = null;
-
             try
             {
                 using (SqlConnection connection = new SqlConnection(RemitoGenerico.Config.ConnectionStringSeguimiento))
@@ -44,14 +42,6 @@ namespace RemitoGenerico.Importador
             {
                 Alpha.Util.Log.Logger.Error("No se puede cargar la grilla de los domicilios. " + ex.ToString());
                 return null;
-            }
-            finally
-            {
-                // reader is never assigned in this method, so this close does not run.
-                if (reader != null)
-                {
-                    reader.Close();
-                }
             }
         }
 
